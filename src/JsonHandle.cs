@@ -1,0 +1,10 @@
+using UnityEngine;
+using LitJson;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class JsonHandle
+{
+    
+}

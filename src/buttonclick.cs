@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+/// <summary>
+/// Has no behaviour, so attaching it changes nothing.
+/// </summary>
+public class buttonclick : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+       
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+}

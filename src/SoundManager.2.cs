@@ -1,6 +1,8 @@
 using UnityEngine.UI;
 using UnityEngine;
 
+namespace ClipSound
+{
 /// <summary>
 /// Audio singleton. The first instance survives scene loads, and later copies destroy themselves in
 /// Awake.
@@ -213,42 +215,4 @@ public class SoundManager : MonoBehaviour
     }
 
 }
-/// <summary>
-/// Values are implicit, 0 to 30 in order. Inserting a member shifts the numbers of every member
-/// after it.
-/// </summary>
-public enum SoundName
-{
- cirmusic,
-jiesuan,
-tanqiubeijing,
-tanqiubeijing2,
-click1,
-dahebing,
-daojishi,
-fashe,
-feifacaozuo,
-goumai,
-hebing,
-hebing2,
-huode,
-jiazai,
-jiazaijinru,
-jiazaiwancheng,
-jumaoclick,
-maojiao0,
-maojiao1,
-maojiao2,
-maojiao3,
-maojiao4,
-pengzhuang,
-shengli,
-zhanting,
-chidongxi,
-shengjile,
-tisheng,
-wanchengmubiao,
-chuzheng,
-click
-
 }

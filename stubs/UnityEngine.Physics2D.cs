@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D body in bodies.ToArray())
                 if (Live(body) && body.simulated) body.transform.position += (Vector3)(body.velocity * dt);
-            List<CircleCollider2D> live = circles.FindAll(c => Live(c) && c.enabled);
+            List<CircleCollider2D> live = circles.FindAll(c => Live(c) && c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated));
             HashSet<(CircleCollider2D, CircleCollider2D)> now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             List<(CircleCollider2D, CircleCollider2D)> entered = new List<(CircleCollider2D, CircleCollider2D)>();
             for (int i = 0; i < live.Count; i++)

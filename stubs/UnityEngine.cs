@@ -28,10 +28,6 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) { return (object)o != null && !o.destroyed; }
 
-        public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
-
-        public override int GetHashCode() { return base.GetHashCode(); }
-
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { Engine.MarkDestroy(obj); }

@@ -494,7 +494,7 @@ namespace UnityEngine
                 List<FieldInfo> list = new List<FieldInfo> { typeof(Behaviour).GetField("enabled") };
                 for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && Serializable(f.FieldType)))
+                        if (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType)))
                             list.Add(f);
                 if (!typeof(Behaviour).IsAssignableFrom(type)) list.RemoveAt(0);
                 copiedFields[type] = fields = list.ToArray();

@@ -430,8 +430,8 @@ public class Main_Jumao : MonoBehaviour
             return;
         }
         // Consumes the first white cat not dispatched (isExe false); if every white cat is
-        // dispatched, nothing is removed but the upgrade still proceeds.
-        if (baimao.y >= 1)
+        // dispatched, the upgrade is refused.
+        if (baimao.y - getChuzhengMao(1) >= 1)
         {
             for (int i = 0; i < baimaoList.Count; i++)
             {
@@ -489,7 +489,7 @@ public class Main_Jumao : MonoBehaviour
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
-        if (heimao.y >= 1)
+        if (heimao.y - getChuzhengMao(2) >= 1)
         {
             for (int i = 0; i < heimaoList.Count; i++)
             {
@@ -540,7 +540,7 @@ public class Main_Jumao : MonoBehaviour
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
-        if (lanmao.y >= 1)
+        if (lanmao.y - getChuzhengMao(3) >= 1)
         {
             for (int i = 0; i < lanmaoList.Count; i++)
             {

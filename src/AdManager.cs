@@ -272,10 +272,7 @@ public class AdManager : MonoBehaviour
 
     public void ShowBannerMed()
     {
-        if (!m_LoadedMed)
-        {
-            m_BannerMed.Show();
-        }
+        m_BannerMed.Show();
         if (Advertisement.Banner.isLoaded)
         {
             Advertisement.Banner.Show();

@@ -24,7 +24,7 @@ public class AssetBundleManager : MonoBehaviour
         {
             if (m_Instance == null)
             {
-                m_Instance = GameObject.Find("gb_map").gameObject.AddComponent<AssetBundleManager>();
+                m_Instance = GameObject.Find("bg_map").gameObject.AddComponent<AssetBundleManager>();
             }
             return m_Instance;
         }

@@ -280,7 +280,7 @@ public class SupportTests
         Assert.Equal("baozha", Game.At<Animator>("baozha(Clone)").state);
         foreach (GameObject effect in new List<GameObject>(lives.Keys))
             if (lives[effect] == 0) lives[effect] = effect.GetComponent<lizi>().maxTime;
-        Assert.Equal(4f, lives[Player.Find("kong(Clone)")]);
+        Assert.Equal(4f, lives[Game.At("kong(Clone)")]);
         Assert.Contains(lives[kong], new[] { 2f, 3f });
         Assert.Contains(lives[trail], new[] { 2f, 3f });
         for (int frame = 1; frame <= 260; frame++)

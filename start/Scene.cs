@@ -146,7 +146,7 @@ public static class Scene
     static GameObject Obj(string name, GameObject parent, params Type[] components)
     {
         GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
         foreach (Type type in components) go.AddComponent(type);
         return go;
     }

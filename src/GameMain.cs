@@ -213,8 +213,8 @@ public class GameMain : MonoBehaviour
 				// or the isExe change is lost.
 				list [i] = mao;
 				double dx = 0;
-				// Time.time is measured from the start of this run. An overTime saved in one
-				// session is not comparable with Time.time after a restart.
+				// Time.time is measured from the start of this run, so after a restart a loaded
+				// overTime is read against the new run's clock.
 				if (type == 1) {
 					// Trip lengths in seconds: type 1 is 8, 2 is 13, 3 is 25, 4 is 40, 5 is 60.
 					// For example, a type 3 trip started at Time.time 100 ends after 125.
@@ -419,6 +419,7 @@ public class GameMain : MonoBehaviour
 	public void loadDada ()
 	{
 		jsonConfig.loadMaoXinxi ();
+		jsonConfig.loadCZMaoXinxi ();
 		JumaoObj.GetComponent<MaoMoudle> ().initMoudle ();
 		JumaoObj.GetComponent<MaoMoudle> ().food = JumaoScript.mZhi.ziyuan;
 		JumaoObj.GetComponent<MaoMoudle> ().sysnShow ();

@@ -913,11 +913,8 @@ public class Main_Jumao : MonoBehaviour
         {
             if (i < zhipai)
             {
-                // Indexes chuzhengdemao by i over the whole list rather than among matching
-                // entries, so this relies on the entries for this type lying at the start of the
-                // list.
-                GameMain.CZMaoXinXi obj = (GameMain.CZMaoXinXi)GMmanager.chuzhengdemao[i];
-                initAddmao((obj.type - 1), obj.dian);
+                // A trip's dian is its type, so the cat stands at its own colour's trip spot.
+                initAddmao((mao - 1), mao);
             }
             else
             {

@@ -76,8 +76,8 @@ public class MaoAward : MonoBehaviour {
 				// cat.
 				GameObject da = GameObject.Instantiate (daoju);
 				da.gameObject.SetActive (true);
-				// Gives the cat a new random wander target so it leaves after dropping the reward.
-				move.initPoi ();
+				// Puts the cat back to wandering from a new random target after dropping the reward.
+				move.initState ();
 				// Sets localPosition of an unparented copy, so the cat's local coordinates are
 				// used as world ones.
 				da.transform.localPosition = new Vector3 (transform.localPosition.x, transform.localPosition.y + 0.5f);

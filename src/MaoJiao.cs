@@ -53,8 +53,8 @@ public class MaoJiao : MonoBehaviour {
 				// With defaults 5, 3 and 0.5 this gives a range of 2.5 to 8 seconds; the upper
 				// bound is exclusive for floats.
 				randTime = Random.Range (initTime-timeTOtime+oldTOtime, initTime+timeTOtime);
-				preTime = Time.time;
 				tuiyiTime ();
+				preTime = Time.time;
 			}
 		}
 	}
@@ -89,10 +89,10 @@ public class MaoJiao : MonoBehaviour {
 	}
 
 	public void tuiyiTime(){
-		// Only raises the spread when the check lands on a whole multiple of 60 seconds, so some
-		// minutes pass without a change.
+		// Raises the spread once for each meow that falls in a later whole minute of play than the
+		// meow before it (preTime), so the spread widens each minute.
 		int num = (int)(Time.time - gameStartTime);
-		if (num % 60 == 0) {
+		if (num / 60 > (int)(preTime - gameStartTime) / 60) {
 			timeTOtime += 0.5f;
 			oldTOtime += 0.2f;
 		}

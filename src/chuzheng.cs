@@ -24,7 +24,7 @@ public class chuzheng : MonoBehaviour {
 	/// NullReferenceException.
 	/// </summary>
 	public void Zhibiao(){
-		if(!isChuzheng && !this.gameObject.transform.Find("zhibiao").gameObject){
+		if(isChuzheng && this.gameObject.transform.Find("zhibiao").gameObject){
 			this.gameObject.transform.Find("zhibiao").gameObject.SetActive(true);
 		}
 		else if(this.gameObject.transform.Find("zhibiao").gameObject){

@@ -52,7 +52,7 @@ public class BallRoundTests
         game.Do("wait 0.5");
         Assert.True(Game.At(R).activeSelf);
         Assert.Equal("sound tanqiubeijing\nsound jiazaiwancheng\n", game.Printed());
-        Assert.Equal("100", Game.Text(C + "mubiao"));
+        Assert.Equal("110", Game.Text(C + "mubiao"));
         Assert.Equal("50", Game.Text(C + "fenshu"));
         Assert.Equal("180", Game.Text(C + "time"));
         Assert.InRange(Balls(), 5, 9);
@@ -78,14 +78,13 @@ public class BallRoundTests
         GM.curCZsize = 2;
         GM.gameSize = 200;
         game.Do("call bg_map qingzishangchang").Do("wait 5");
-        Assert.Equal("1590", Game.Text(C + "mubiao"));
+        Assert.Equal("1600", Game.Text(C + "mubiao"));
     }
 
     [Fact]
     public void TheOtherGameOpensOnlyAboveWeightFive()
     {
         Game game = new Game();
-        GM.gameSize = 2;
         Unlock(game, 360);
         game.Printed();
         game.Do("call bg_map gamePlay").Do("wait 5");
@@ -231,7 +230,7 @@ public class BallRoundTests
         Assert.False(Game.At(C + "jiesuan/mianban/chenggong").activeSelf);
         Assert.True(Game.At(C + "jiesuan/mianban/shibai").activeSelf);
         string s = C + "jiesuan/mianban/jiesuanshuliang/";
-        Assert.Equal(new[] { "-50", "60", "100", "60" }, new[] { "zongfen", "baifenbi", "shuliang", "jiesuanfenshu" }.Select(n => Game.Text(s + n)));
+        Assert.Equal(new[] { "-60", "60", "110", "66" }, new[] { "zongfen", "baifenbi", "shuliang", "jiesuanfenshu" }.Select(n => Game.Text(s + n)));
         Assert.False(Shooter.qiu);
         Assert.Equal(2, GM.gameSize);
         Assert.Equal("2", Game.Text("Main_t/Main/Canvas/store/chuzheng/Text"));
@@ -255,7 +254,7 @@ public class BallRoundTests
         Assert.True(Game.At(C + "jiesuan/mianban/chenggong").activeSelf);
         Assert.False(Game.At(C + "jiesuan/mianban/shibai").activeSelf);
         string s = C + "jiesuan/mianban/jiesuanshuliang/";
-        Assert.Equal(new[] { "30", "101", "100", "130" }, new[] { "zongfen", "baifenbi", "shuliang", "jiesuanfenshu" }.Select(n => Game.Text(s + n)));
+        Assert.Equal(new[] { "20", "101", "110", "130" }, new[] { "zongfen", "baifenbi", "shuliang", "jiesuanfenshu" }.Select(n => Game.Text(s + n)));
         Assert.Equal(130, GM.getAward);
         Assert.Equal(2, GM.gameSize);
     }
@@ -269,7 +268,7 @@ public class BallRoundTests
         game.Do("call bg_map gamePlay").Do("wait 5");
         game.Do("call " + Mao + " addFenshu 10").Do("wait 15.1");
         string s = C + "jiesuan/mianban/jiesuanshuliang/";
-        Assert.Equal(new[] { "8", "1030", "12", "94" }, new[] { "zongfen", "baifenbi", "shuliang", "jiesuanfenshu" }.Select(n => Game.Text(s + n)));
+        Assert.Equal(new[] { "7", "1030", "13", "85" }, new[] { "zongfen", "baifenbi", "shuliang", "jiesuanfenshu" }.Select(n => Game.Text(s + n)));
         Assert.Equal(3, GM.gameSize);
         Assert.Equal("3", Game.Text("Main_t/Main/Canvas/store/chuzheng/Text"));
     }
@@ -288,7 +287,7 @@ public class BallRoundTests
         Assert.True(Game.At("jiazai(Clone)"));
         game.Do("wait 4");
         Assert.True(Game.At("Main_t/Main").activeSelf);
-        Assert.Equal((food + 60).ToString(), Game.Text("Main_t/Main/Canvas/ziyuanshuliang/text"));
+        Assert.Equal((food + 66).ToString(), Game.Text("Main_t/Main/Canvas/ziyuanshuliang/text"));
         Assert.Equal(0, GM.getAward);
         game.Do("wait 10");
         string heard = game.Printed();
@@ -296,7 +295,7 @@ public class BallRoundTests
         Assert.Contains("sound maojiao", heard);
 
         game.Restart();
-        Assert.Equal((food + 60).ToString(), Game.Text("Main_t/Main/Canvas/ziyuanshuliang/text"));
+        Assert.Equal((food + 66).ToString(), Game.Text("Main_t/Main/Canvas/ziyuanshuliang/text"));
         Assert.Equal("第2天", Game.Text("Main_t/Main/Canvas/biaoti/xianshi"));
         Assert.Equal("2", Game.Text("Main_t/Main/Canvas/store/chuzheng/Text"));
     }

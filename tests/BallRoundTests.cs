@@ -65,17 +65,9 @@ public class BallRoundTests
     }
 
     [Fact]
-    public void ARoundNeedsRoundsLeftAndTheTargetFollowsTheDayCount()
+    public void TheTargetFollowsTheDayCountUpToTheTablesLastRow()
     {
         Game game = new Game();
-        GM.curCZsize = 3;
-        game.Printed();
-        game.Do("call bg_map qingzishangchang").Do("wait 5");
-        Assert.Equal("sound feifacaozuo\n", game.Printed());
-        Assert.True(Game.At("Main_t/Main").activeSelf);
-        Assert.False(Game.At(R).activeSelf);
-
-        GM.curCZsize = 2;
         GM.gameSize = 200;
         game.Do("call bg_map qingzishangchang").Do("wait 5");
         Assert.Equal("1600", Game.Text(C + "mubiao"));

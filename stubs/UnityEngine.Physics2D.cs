@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public sealed class Rigidbody2D : Component
     {
@@ -16,7 +16,7 @@ namespace UnityEngine
         /// <summary>Force mode adds force x 0.02 / mass to the velocity, as one physics step would.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity += force * (mode == ForceMode2D.Force ? Engine.FrameTime : 1) / mass;
+            velocity += force * Engine.FrameTime / mass;
         }
     }
 

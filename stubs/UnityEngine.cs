@@ -184,11 +184,6 @@ namespace UnityEngine
         {
             if (routine != null) routine.done = true;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -533,39 +528,31 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.time; } }
         public static float deltaTime { get { return Engine.deltaTime; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-        public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
-        public static int frameCount { get { return Engine.frameCount; } }
         public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = Math.Max(0, value); } }
     }
 
-    public enum KeyCode { None, A, D, Z, LeftArrow, RightArrow, UpArrow, DownArrow, Space }
+    public enum KeyCode { A, D, Z, LeftArrow, RightArrow }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), released = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
 
         /// <summary>Holds a key down from the next frame on, as the player's keyboard would.</summary>
-        public static void Press(KeyCode key) { if (held.Add(key)) pressed.Add(key); }
+        public static void Press(KeyCode key) { held.Add(key); }
 
         /// <summary>Lets a key go; GetKeyUp answers true for the next frame.</summary>
         public static void Release(KeyCode key) { if (held.Remove(key)) released.Add(key); }
 
-        internal static void EndFrame() { pressed.Clear(); released.Clear(); }
+        internal static void EndFrame() { released.Clear(); }
 
         internal static void Clear() { held.Clear(); EndFrame(); }
     }
 
     public static class Debug
     {
-        public static void Log(object message) { Engine.Output.WriteLine(message); }
-        public static void LogWarning(object message) { Engine.Errors.WriteLine(message); }
         public static void LogError(object message) { Engine.Errors.WriteLine(message); }
     }
 }

@@ -106,6 +106,6 @@ namespace UnityEngine
             return c.radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Abs(s.y));
         }
 
-        static bool Live(Component c) { return !c.destroyed && !c.m_Removed && c.go.activeInHierarchy; }
+        static bool Live(Component c) { return !c.destroyed && c.go.activeInHierarchy; }
     }
 }

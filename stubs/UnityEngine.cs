@@ -95,7 +95,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components)
-                if (!c.m_Removed && type.IsInstanceOfType(c)) return c;
+                if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
 
@@ -124,7 +124,7 @@ namespace UnityEngine
         {
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             foreach (Component c in t.go.components)
-                if (!c.m_Removed && c is T) found.Add((T)(object)c);
+                if (!c.destroyed && c is T) found.Add((T)(object)c);
             foreach (Transform child in t.m_Children) Collect(child, found, includeInactive);
         }
 
@@ -155,7 +155,6 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        internal bool m_Removed;
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
@@ -339,7 +338,7 @@ namespace UnityEngine
                     Guard(() => call(mb, collision));
         }
 
-        static bool Live(Behaviour b) { return !b.destroyed && !b.m_Removed && b.enabled && b.go.activeInHierarchy; }
+        static bool Live(Behaviour b) { return !b.destroyed && b.enabled && b.go.activeInHierarchy; }
 
         static void Guard(Action action)
         {
@@ -380,7 +379,7 @@ namespace UnityEngine
         {
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Awoken && !mb.m_Removed)
+                if (c is MonoBehaviour mb && !mb.m_Awoken && !mb.destroyed)
                 {
                     mb.m_Awoken = true;
                     if (Message(mb.GetType(), "Awake") is Action<MonoBehaviour> call) Guard(() => call(mb));
@@ -396,7 +395,7 @@ namespace UnityEngine
                 again = false;
                 foreach (MonoBehaviour mb in pendingStart.ToArray())
                 {
-                    if (mb.destroyed || mb.m_Removed) { pendingStart.Remove(mb); continue; }
+                    if (mb.destroyed) { pendingStart.Remove(mb); continue; }
                     if (!mb.m_Awoken || !Live(mb)) continue;
                     pendingStart.Remove(mb);
                     mb.m_Started = true;
@@ -417,7 +416,7 @@ namespace UnityEngine
             foreach (Object obj in pendingDestroy.ToArray())
             {
                 if (obj is GameObject go) { go.transform.Detach(); DestroyNow(go); }
-                else if (obj is Component c && !(c is Transform)) { c.m_Removed = true; c.destroyed = true; c.go.components.Remove(c); }
+                else if (obj is Component c && !(c is Transform)) { c.destroyed = true; c.go.components.Remove(c); }
             }
             pendingDestroy.Clear();
             behaviours.RemoveAll(b => b.destroyed);
@@ -427,7 +426,7 @@ namespace UnityEngine
         static void DestroyNow(GameObject go)
         {
             go.destroyed = true;
-            foreach (Component c in go.components) { c.destroyed = true; c.m_Removed = true; }
+            foreach (Component c in go.components) c.destroyed = true;
             foreach (Transform child in go.transform.m_Children) DestroyNow(child.go);
         }
 
@@ -457,7 +456,7 @@ namespace UnityEngine
             copy.transform.CopyLocal(original.transform);
             foreach (Component c in original.components)
             {
-                if (c is Transform || c.m_Removed) continue;
+                if (c is Transform || c.destroyed) continue;
                 Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
                 nc.go = copy;
                 copy.components.Add(nc);

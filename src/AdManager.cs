@@ -300,7 +300,7 @@ public class AdManager : MonoBehaviour
             if (m_InterVideo != null && m_InterVideo.IsLoaded())
             {
                 m_InterVideo.Show();
-                m_RewardVideoFinish();
+                if (m_RewardVideoFinish != null) { m_RewardVideoFinish(); }
             }
             interAd += 1;
         }
@@ -313,7 +313,7 @@ public class AdManager : MonoBehaviour
                     resultCallback = HandleInterResult
                 });
 
-                m_RewardVideoFinish();
+                if (m_RewardVideoFinish != null) { m_RewardVideoFinish(); }
             }
             interAd += 1;
         }
@@ -322,7 +322,7 @@ public class AdManager : MonoBehaviour
             if (m_MintergralInterLoaded)
             {
                 Mintegral.showInterstitialVideoAd(AppConst.IntergraInterID[0]);
-                m_RewardVideoFinish();
+                if (m_RewardVideoFinish != null) { m_RewardVideoFinish(); }
             }
             interAd = 0;
         }

@@ -72,8 +72,10 @@ public class AssetBundleManager : MonoBehaviour
                 return "iOS";
             case RuntimePlatform.WebGLPlayer:
                 return "WebGL";
+            case RuntimePlatform.WindowsEditor:
             case RuntimePlatform.WindowsPlayer:
                 return "Windows";
+            case RuntimePlatform.OSXEditor:
             case RuntimePlatform.OSXPlayer:
                 return "OSX";
         }
@@ -107,7 +109,7 @@ public class AssetBundleManager : MonoBehaviour
         m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
         m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath, GetPlatformName()) + "/";
         // The manifest bundle file is named after the platform, with no extension.
-        m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).mainAsset as AssetBundleManifest;
+        m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
     }
 
     /// <summary>

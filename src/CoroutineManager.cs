@@ -114,37 +114,38 @@ public class CoroutineManager : MonoBehaviour
     {
         yield return null;
 
-        callBack.Invoke();
-
-        // On completion the key is cleared, so a later Remove with the same key does nothing.
+        // The key is cleared before the callback, so a call that it starts under the same key
+        // keeps its entry.
         if (!string.IsNullOrEmpty(key))
         {
             m_CoroutineDic.Remove(key);
         }
+
+        callBack.Invoke();
     }
 
     IEnumerator DelayTimeCoroutine(float delayTime, Action callBack, string key)
     {
         yield return new WaitForSeconds(delayTime);
 
-        callBack.Invoke();
-
         if (!string.IsNullOrEmpty(key))
         {
             m_CoroutineDic.Remove(key);
         }
+
+        callBack.Invoke();
     }
 
     IEnumerator DelayRealTimeCoroutine(float delayTime, Action callBack, string key)
     {
         yield return new WaitForSecondsRealtime(delayTime);
 
-        callBack.Invoke();
-
         if (!string.IsNullOrEmpty(key))
         {
             m_CoroutineDic.Remove(key);
         }
+
+        callBack.Invoke();
     }
 
 
@@ -154,12 +155,12 @@ public class CoroutineManager : MonoBehaviour
         {
             yield return new WaitForSeconds(interval);
 
-            callBack.Invoke();
-        }
+            if (i == times - 1 && !string.IsNullOrEmpty(key))
+            {
+                m_CoroutineDic.Remove(key);
+            }
 
-        if (!string.IsNullOrEmpty(key))
-        {
-            m_CoroutineDic.Remove(key);
+            callBack.Invoke();
         }
     }
 }

@@ -441,9 +441,9 @@ public class GameMain : MonoBehaviour
 
 		curResult = new Vector3 ();
 		for (int i = 0; i <= lengthRank; i++) {
-			// This check runs before any row lookup, so key i + 1 is only read while it is below
+			// This check runs before any row lookup, so key i + 1 is only read while it is at most
 			// the row count.
-			if (i + 1 >= lengthRank) {
+			if (i + 1 > lengthRank) {
 				curResult = new Vector3 (lengthRank, 0, 0);
 				break;
 			}

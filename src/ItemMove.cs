@@ -51,9 +51,8 @@ public class ItemMove : MonoBehaviour {
 
 			transform.position = Vector3.MoveTowards (transform.position, terget, speedUp);
 			Vector3 curPosi = transform.position - terget;
-			// Arrival uses the sum of x and y offsets, so the reward must end at the target point
-			// for the sum to reach near zero.
-			float cur = (float)(curPosi.x + curPosi.y);
+			// Arrival uses the distance left, so the reward is credited only at the target point.
+			float cur = curPosi.magnitude;
 			if(Mathf.Abs(cur) <= 0.003) {
 				SoundManager.Instance.PlayEffect (SoundName.huode,1f);
 				// Credits food through the hierarchy path Main_t/Main/jumao, which must exist at

@@ -60,26 +60,25 @@ public class MaoJiao : MonoBehaviour {
 	}
 
 	public void gaibian(){
-		// Picks a clip by weighted range; num values of 50, 65, 80 and 95 match no branch, so the
-		// previous clip plays again.
+		// Picks a clip by weighted range.
 		int num = Random.Range (0, 100);
 		if (num < 50) {
 			mySource.clip = maojiao [0];
 		}
 
-		if (num > 50 && num < 65) {
+		if (num >= 50 && num < 65) {
 			mySource.clip = maojiao [1];
 		}
 
-		if (num > 65 && num < 80) {
+		if (num >= 65 && num < 80) {
 			mySource.clip = maojiao [2];
 		}
 
-		if (num > 80 && num < 95) {
+		if (num >= 80 && num < 95) {
 			mySource.clip = maojiao [3];
 		}
 
-		if (num > 95 && num < 100) {
+		if (num >= 95 && num < 100) {
 			mySource.clip = maojiao [4];
 		}
 	}

@@ -39,8 +39,7 @@ public class RotationSelf : MonoBehaviour {
 	}
 
 	public void closeRotation(){
-		// An all-zero quaternion is not the identity rotation.
-		this.transform.rotation = new Quaternion(0f,0f,0f,0f);
+		this.transform.rotation = Quaternion.identity;
 		isRun = false;
 	}
 

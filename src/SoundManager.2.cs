@@ -88,8 +88,10 @@ public class SoundManager : MonoBehaviour
         }
         else
         {
-            Instance.m_ASBGM.PlayOneShot(Instance.bgm, even);
+            Instance.m_ASBGM.clip = Instance.bgm;
+            Instance.m_ASBGM.volume = even;
             Instance.m_ASBGM.loop = true;
+            Instance.m_ASBGM.Play();
         }
       
     }

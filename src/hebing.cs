@@ -15,12 +15,12 @@ public class hebing : MonoBehaviour {
 		int fengcheRand = Random.Range (0, 30);
 		// Random.Range with ints excludes 30, so values 0 to 3 give 4 chances in 30.
 		if (fengcheRand <= 3 && fuduixiang) {
-			GameObject fengcheRate = GameObject.Instantiate (fengche, this.transform.position, new Quaternion (0, 0, 0, 0));
+			GameObject fengcheRate = GameObject.Instantiate (fengche, this.transform.position, Quaternion.identity);
 			fengcheRate.transform.SetParent (fuduixiang.transform);
 
 		} else {
 			for (int i = 0; i < 30; i++) {
-				GameObject duixiang = GameObject.Instantiate (kuai, this.transform.position, new Quaternion (0, 0, 0, 0));
+				GameObject duixiang = GameObject.Instantiate (kuai, this.transform.position, Quaternion.identity);
 				// 30 pieces 12 degrees apart cover the full 360 degrees starting at angle.
 				float ra = angle * Mathf.PI / 180;
 				float rc = Mathf.Cos (ra);

@@ -85,7 +85,7 @@ public class liziSystem : MonoBehaviour
         xiangliang = chengshang * 180 / 3.1415927f;
         //--------
 
-        tempZt = Instantiate(liziObj[0], gameObject.transform.localPosition, new Quaternion(0, 0, 0, 0));
+        tempZt = Instantiate(liziObj[0], gameObject.transform.localPosition, Quaternion.identity);
         tempTk = Instantiate(liziObj[1], gameObject.transform.localPosition, tempZt.transform.rotation);
         tempTk.transform.SetParent(tempZt.transform);
         tempTk.GetComponent<SpriteRenderer>().sortingOrder = -2;
@@ -194,7 +194,7 @@ public class liziSystem : MonoBehaviour
             }
             if (gameObject.transform.localScale.x > 1.6f)
             {
-                Instantiate(baozha, transform.localPosition, new Quaternion(0, 0, 0, 0));
+                Instantiate(baozha, transform.localPosition, Quaternion.identity);
                 // The burst scatters 9 to 17 new balls around this position before the ball is
                 // destroyed.
                 GameObject.Find("mao").gameObject.GetComponent<shooterSystem>().baozha(transform.position);

@@ -24,9 +24,9 @@ public class qiuCollision : MonoBehaviour {
             Destroy(gameObject);
         }
 
-        // Alpha runs from 0 to 1, so the check against 255 always passes; the 0.3 step makes it
-        // reach full in about four steps during the first 0.4 s.
-        if(Time.time-startTime<0.4f && gameObject.GetComponent<SpriteRenderer>().color.a < 255)
+        // Alpha runs from 0 to 1; the 0.3 step makes it reach full in about four steps during the
+        // first 0.4 s.
+        if(Time.time-startTime<0.4f && gameObject.GetComponent<SpriteRenderer>().color.a < 1)
         {
             gameObject.GetComponent<SpriteRenderer>().color = new Color(gameObject.GetComponent<SpriteRenderer>().color.r, gameObject.GetComponent<SpriteRenderer>().color.g, gameObject.GetComponent<SpriteRenderer>().color.b, gameObject.GetComponent<SpriteRenderer>().color.a + 0.3f);
 

@@ -136,17 +136,17 @@ public class shooterSystem : MonoBehaviour
       
         // Each beep fires once as the shown count reaches 2, 1 and 0; overTimePlay holds the step
         // and initGameStyle resets it to 3.
-        if ((int)(jiazaishijian + gameTime - (Time.time - startTime)) == 2 && overTimePlay == 3)
+        if ((int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime)) == 2 && overTimePlay == 3)
         {
             overTimePlay = 2;
             SoundManager.Instance.PlayEffect(SoundName.daojishi, 1.0f);
         }
-        if ((int)(jiazaishijian + gameTime - (Time.time - startTime)) == 1 && overTimePlay == 2)
+        if ((int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime)) == 1 && overTimePlay == 2)
         {
             overTimePlay = 1;
             SoundManager.Instance.PlayEffect(SoundName.daojishi, 1.0f);
         }
-        if ((int)(jiazaishijian + gameTime - (Time.time - startTime)) == 0 && overTimePlay == 1)
+        if ((int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime)) == 0 && overTimePlay == 1)
         {
             overTimePlay = 0;
             SoundManager.Instance.PlayEffect(SoundName.daojishi, 1.0f);
@@ -336,7 +336,7 @@ public class shooterSystem : MonoBehaviour
 
         // Shooting is locked in the last 2 seconds of the current clock and the clock icon
         // appears.
-        if (Time.time - startTime >= gameTime - 2.0f)
+        if (Time.time - startTime >= gameTime + (chaoshi ? 0 : jiazaishijian) - 2.0f)
         {
 
             GameObject.Find("Tanqiu_t").transform.Find("Tanqiu").transform.Find("Canvas").transform.Find("shoot").transform.Find("clock").gameObject.SetActive(true);

@@ -70,8 +70,6 @@ namespace UnityEngine
             return new AssetBundleCreateRequest { m_Path = path, m_Frame = Engine.frameCount };
         }
 
-        public Object mainAsset { get { return LoadAsset<Object>("AssetBundleManifest"); } }
-
         public T LoadAsset<T>(string name) where T : Object
         {
             string[] files = Directory.GetFiles(m_Folder, name + ".*");
@@ -93,7 +91,7 @@ namespace UnityEngine
         public AssetBundle assetBundle { get { return isDone ? (m_Bundle ?? (m_Bundle = AssetBundle.LoadFromFile(m_Path))) : null; } }
     }
 
-    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, WebGLPlayer }
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, WebGLPlayer }
 
     public static class Application
     {
@@ -117,7 +115,7 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         float m_Volume = 1;
-        double m_End;
+        double m_End, m_ShotEnd;
         bool m_Playing;
 
         public AudioClip clip;
@@ -125,26 +123,27 @@ namespace UnityEngine
         public bool mute, loop, playOnAwake = true;
 
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public bool isPlaying { get { return m_Playing && (loop || Engine.unscaledTime < m_End); } }
+        /// <summary>The clip started by Play, looping while loop is set, or a one-shot, which never loops.</summary>
+        public bool isPlaying { get { return m_Playing && (loop || Engine.unscaledTime < m_End) || Engine.unscaledTime < m_ShotEnd; } }
 
         public void Play()
         {
             if (clip == null) return;
-            Start(clip);
+            m_Playing = true;
+            m_End = Start(clip);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
-            if (clip != null) Start(clip);
+            if (clip != null) m_ShotEnd = Math.Max(m_ShotEnd, Start(clip));
         }
 
-        public void Stop() { m_Playing = false; }
+        public void Stop() { m_Playing = false; m_ShotEnd = 0; }
 
-        void Start(AudioClip c)
+        double Start(AudioClip c)
         {
-            m_Playing = true;
-            m_End = Math.Max(m_End, Engine.unscaledTime + c.length);
             Engine.Output.WriteLine("sound " + c.name);
+            return Engine.unscaledTime + c.length;
         }
     }
 }

@@ -128,7 +128,7 @@ public class BallRoundTests
         Assert.Contains("sound feifacaozuo\n", heard);
         Assert.DoesNotContain("fashe", heard);
         game.Do("wait 1.4").Printed();
-        Shooter.gameTime = Time.time - Shooter.startTime + 1.9f;
+        Shooter.gameTime = Time.time - Shooter.startTime - Shooter.jiazaishijian + 1.9f;
         int balls = Balls(), score = Shooter.fenshu;
         game.Do("call " + Mao + " shoot");
         Assert.Equal("sound feifacaozuo\n", game.Printed());

@@ -54,17 +54,17 @@ public class MainScreenTests
         Assert.Equal(food, Food);
         Assert.Equal(11, Cat.growUp);
 
-        // 3989 is the last point below the top level, 3990 the top.
+        // 3999 is the last point below the top level, 4000 the top.
         Store.addFood(1000);
-        Cat.growUp = 3989;
+        Cat.growUp = 3999;
         Assert.Contains("sound shengjile", Run(game, "call Main_t/Main/jumao Big"));
-        Assert.Equal(3990, Cat.growUp);
+        Assert.Equal(4000, Cat.growUp);
         food = Food;
         string printed = Run(game, "call Main_t/Main/jumao Big");
         Assert.Contains("sound feifacaozuo", printed);
         Assert.DoesNotContain("chidongxi", printed);
         Assert.Equal(food, Food);
-        Assert.Equal(3990, Cat.growUp);
+        Assert.Equal(4000, Cat.growUp);
     }
 
     [Fact]

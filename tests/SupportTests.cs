@@ -126,6 +126,14 @@ public class SupportTests
         co.DelayFrame(() => ran.Add("again"), "k");
         game.Do("wait 0.02");
         Assert.Equal("repeat,repeat,second,again", string.Join(",", ran));
+        // A call that a callback starts under its own key can still be removed.
+        co.DelayTime(0.1f, () => co.DelayTime(0.1f, () => ran.Add("chained"), "c"), "c");
+        co.Repeat(0.1f, 1, () => co.Repeat(0.1f, 1, () => ran.Add("chained"), "c2"), "c2");
+        game.Do("wait 0.12");
+        co.Remove("c");
+        co.Remove("c2");
+        game.Do("wait 0.2");
+        Assert.DoesNotContain("chained", ran);
         Assert.Equal("", game.Errors);
     }
 

@@ -839,7 +839,7 @@ public class Main_Jumao : MonoBehaviour
         }
         GameObject.Find("bg_map").transform.Find("maojiao" + num).GetComponent<MaoJiao>().open();
         GameObject.Find("bg_map").transform.Find("maojiao" + num).GetComponent<MaoJiao>().play();
-        GameObject.Find("bg_map").GetComponent<GameMain>().maojiao = Mathf.Max(GameObject.Find("bg_map").GetComponent<GameMain>().maojiao, num);
+        GMmanager.maojiao = Mathf.Max(GMmanager.maojiao, num);
     }
     /// <summary>
     /// Order matters: config and save data must load before maxLevel and the spawn loop read them,

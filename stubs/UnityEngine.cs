@@ -36,9 +36,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject go = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = Engine.Clone(go, go.transform.position, go.transform.rotation);
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+            Transform t = (original as GameObject ?? (original as Component).gameObject).transform;
+            return Instantiate(original, t.position, t.rotation);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

@@ -58,7 +58,7 @@ public class AdManager : MonoBehaviour
 
     int rewardAd = 0;
 
-    bool m_MintergralInterLoaded = false;
+    bool m_MintegralInterLoaded = false;
 
     int m_BannerMedDelayTime = 3;
 
@@ -202,15 +202,15 @@ public class AdManager : MonoBehaviour
 
 
         //要先把对应视频类型的adUnitId数组放在播放前被传入,这样能事先缓存视频
-        Mintegral.loadRewardedVideoPluginsForAdUnits(AppConst.MintegraRewardID);
+        Mintegral.loadRewardedVideoPluginsForAdUnits(AppConst.MintegralRewardID);
         //这个是调用原生API的请求方式
-        Mintegral.requestRewardedVideo(AppConst.MintegraRewardID[0]);
+        Mintegral.requestRewardedVideo(AppConst.MintegralRewardID[0]);
 
 
         // Only the first Mintegral interstitial unit is registered and requested; every other use
         // also reads index 0.
-        Mintegral.loadInterstitialVideoPluginsForAdUnits(new MTGInterstitialVideoInfo[1] { new MTGInterstitialVideoInfo { adUnitId = AppConst.IntergraInterID[0] } });
-        Mintegral.requestInterstitialVideoAd(AppConst.IntergraInterID[0]);
+        Mintegral.loadInterstitialVideoPluginsForAdUnits(new MTGInterstitialVideoInfo[1] { new MTGInterstitialVideoInfo { adUnitId = AppConst.MintegralInterID[0] } });
+        Mintegral.requestInterstitialVideoAd(AppConst.MintegralInterID[0]);
     }
 
 
@@ -319,9 +319,9 @@ public class AdManager : MonoBehaviour
         }
         else if (interAd == 2)
         {
-            if (m_MintergralInterLoaded)
+            if (m_MintegralInterLoaded)
             {
-                Mintegral.showInterstitialVideoAd(AppConst.IntergraInterID[0]);
+                Mintegral.showInterstitialVideoAd(AppConst.MintegralInterID[0]);
                 if (m_RewardVideoFinish != null) { m_RewardVideoFinish(); }
             }
             interAd = 0;
@@ -355,11 +355,11 @@ public class AdManager : MonoBehaviour
         }
         else if (rewardAd == 2)
         {
-            if (Mintegral.isVideoReadyToPlay(AppConst.MintegraRewardID[0]))
+            if (Mintegral.isVideoReadyToPlay(AppConst.MintegralRewardID[0]))
             {
                 // FinishCallBack only runs in this Mintegral branch, right after showing. The
                 // reward from the close event is delivered separately through m_RewardVideoFinish.
-                Mintegral.showRewardedVideo(AppConst.MintegraRewardID[0], "rewardid", "userId");
+                Mintegral.showRewardedVideo(AppConst.MintegralRewardID[0], "rewardid", "userId");
                 if (FinishCallBack != null) { FinishCallBack(); }
             }
             rewardAd = 0;
@@ -523,7 +523,7 @@ public class AdManager : MonoBehaviour
     {
         SoundManager.Instance.Mute(false);
         Time.timeScale = 1;
-        Mintegral.requestInterstitialVideoAd(AppConst.IntergraInterID[0]);
+        Mintegral.requestInterstitialVideoAd(AppConst.MintegralInterID[0]);
     }
 
     void onInterstitialVideoDismissedEvent(string errorMsg)
@@ -533,16 +533,16 @@ public class AdManager : MonoBehaviour
     }
 
     /// <summary>
-    /// m_MintergralInterLoaded is only changed by these two Mintegral load events; ShowInter reads
+    /// m_MintegralInterLoaded is only changed by these two Mintegral load events; ShowInter reads
     /// it.
     /// </summary>
     void onInterstitialVideoLoadedEvent(string adUnitId)
     {
-        m_MintergralInterLoaded = true;
+        m_MintegralInterLoaded = true;
     }
 
     void onInterstitialVideoFailedEvent(string errorMsg)
     {
-        m_MintergralInterLoaded = false;
+        m_MintegralInterLoaded = false;
     }
 }

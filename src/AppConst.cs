@@ -74,6 +74,6 @@ public class AppConst : MonoBehaviour
     /// <summary>
     /// These are arrays, but only element 0 of each is ever read.
     /// </summary>
-    public static readonly string[] MintegraRewardID = new string[] { "YOUR_MINTEGRAL_REWARDED_UNIT_ID" };
-    public static readonly string[] IntergraInterID = new string[] { "YOUR_MINTEGRAL_INTERSTITIAL_UNIT_ID" };
+    public static readonly string[] MintegralRewardID = new string[] { "YOUR_MINTEGRAL_REWARDED_UNIT_ID" };
+    public static readonly string[] MintegralInterID = new string[] { "YOUR_MINTEGRAL_INTERSTITIAL_UNIT_ID" };
 }

@@ -31,7 +31,7 @@ public class AssetBundleManager : MonoBehaviour
     }
 
 
-    public const string AssetBundlesFodlerName = "AssetBundles";
+    public const string AssetBundlesFolderName = "AssetBundles";
 
     string m_LoadingAssetPath;
 
@@ -50,7 +50,7 @@ public class AssetBundleManager : MonoBehaviour
     /// <summary>
     /// True while any asynchronous load is still pending.
     /// </summary>
-    public bool IsLoadAseetBundle
+    public bool IsLoadAssetBundle
     {
         get
         {
@@ -106,7 +106,7 @@ public class AssetBundleManager : MonoBehaviour
     public void Init()
     {
         // Bundles are read from StreamingAssets/AssetBundles/<platform>/<name>.unity3d.
-        m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
+        m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFolderName);
         m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath, GetPlatformName()) + "/";
         // The manifest bundle file is named after the platform, with no extension.
         m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).LoadAsset<AssetBundleManifest>("AssetBundleManifest");

@@ -165,9 +165,9 @@ public class SupportTests
             bundles.LoadAssetBundle(AssetBundleNames.gamedatas);
             Assert.Equal("[1]", bundles.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "jumao").text);
             bundles.LoadAssetBundleAsync(AssetBundleNames.sounds);
-            Assert.True(bundles.IsLoadAseetBundle);
+            Assert.True(bundles.IsLoadAssetBundle);
             game.Do("wait 0.02");
-            Assert.False(bundles.IsLoadAseetBundle);
+            Assert.False(bundles.IsLoadAssetBundle);
             Assert.Equal("click", bundles.LoadAsset<AudioClip>(AssetBundleNames.sounds, "click").name);
             Assert.Equal("", game.Errors);
         }
@@ -192,7 +192,7 @@ public class SupportTests
             Assert.NotNull(bundles.LoadAsset<AudioClip>(AssetBundleNames.sounds, "click"));
             Assert.Null(bundles.LoadAssetBundleAsync(AssetBundleNames.sounds));
             bundles.LoadAssetBundle(AssetBundleNames.sounds);
-            Assert.False(bundles.IsLoadAseetBundle);
+            Assert.False(bundles.IsLoadAssetBundle);
         }
         finally { Environment.SetEnvironmentVariable("GAME_STREAMING_DIR", null); }
     }

@@ -126,7 +126,7 @@ public class JsonConfig : MonoBehaviour
         Main_Jumao maobill = GameObject.Find("Main_t").transform.Find("Main").transform.Find("jumao").GetComponent<Main_Jumao>();
         // A missing file gives an empty string, and a parsed object without growUp is treated as
         // no save and reset through initMaoXinxi.
-        JsonData ss = JsonMapper.ToObject(ReadFile("MaoXinxi")); ;
+        JsonData ss = JsonMapper.ToObject(ReadFile("MaoXinxi"));
         if (!((IDictionary)ss).Contains("growUp"))
         {
             initMaoXinxi();
@@ -212,7 +212,7 @@ public class JsonConfig : MonoBehaviour
     public void loadCZMaoXinxi()
     {
         GameMain gm = GameObject.Find("bg_map").GetComponent<GameMain>();
-        JsonData ss = JsonMapper.ToObject(ReadFile("CZMaoXinxi")); ;
+        JsonData ss = JsonMapper.ToObject(ReadFile("CZMaoXinxi"));
         // With no save, only gameSize is set, to 1, and chuzhengdemao is left untouched.
         if (!((IDictionary)ss).Contains("gameSize"))
         {

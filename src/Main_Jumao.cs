@@ -124,7 +124,6 @@ public class Main_Jumao : MonoBehaviour
     //经验判定 修改体型
     public void detectionExpAlter()
     {
-        Vector3 oldScle = gameObject.transform.localScale;
         // growUp and BigNum are both int and float here, so growUp / BigNum is float division;
         // with BigNum set to 220 in Start, growUp 220 doubles the starting scale (OldScale.x * 2).
         gameObject.transform.localScale = new Vector3(OldScale.x + OldScale.x * (growUp / BigNum), OldScale.y + OldScale.y * (growUp / BigNum));
@@ -160,10 +159,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["baimao"];
-        return num;
+        return (int)obj["baimao"];
     }
     public int getHeimaoNum()
     {
@@ -176,14 +173,12 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 100;
         }
-        int num = 0;
         if (size == 0)
         {
             size = 1;
         }
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["heimao"];
-        return num;
+        return (int)obj["heimao"];
     }
     public int getLanmaoNum()
     {
@@ -200,10 +195,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["lanmao"];
-        return num;
+        return (int)obj["lanmao"];
     }
     public int getHongmaoNum()
     {
@@ -220,10 +213,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["hongmao"];
-        return num;
+        return (int)obj["hongmao"];
     }
     /// <summary>
     /// Here size is the owned count of the tier being merged into; the returned value is used by
@@ -239,10 +230,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["huangmao"];
-        return num;
+        return (int)obj["huangmao"];
     }
     /// <summary>
     /// The jumao table is keyed by growUp clamped to 1..400, so feeding cost stops changing after
@@ -257,16 +246,14 @@ public class Main_Jumao : MonoBehaviour
         }
         else
         {
-            Jaumao = (int)growUp;
+            Jaumao = growUp;
         }
         if (Jaumao == 0)
         {
             Jaumao = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.jumao[Jaumao.ToString()];
-        num = (int)obj["jumao"];
-        return num;
+        return (int)obj["jumao"];
     }
     
     public void addMao(int value)
@@ -312,10 +299,9 @@ public class Main_Jumao : MonoBehaviour
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
-        var obj2 = GMmanager.getCurLevel();
         // The level-up banner is shown when the next growth point reaches the level threshold in
         // z, before growUp is actually incremented below.
-        if (obj2.z == growUp + 1)
+        if (obj1.z == growUp + 1)
         {
             if(GMmanager.getCurLevel().x == maxLevel)
             {
@@ -372,7 +358,6 @@ public class Main_Jumao : MonoBehaviour
     {
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.SetActive(true);
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jangliguangbi").gameObject.SetActive(false);
-        bool enable = GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.GetComponent<Animator>().enabled;
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.GetComponent<Animator>().enabled = true;
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.GetComponent<Animator>().Play("guanyuwomen1");
 
@@ -441,8 +426,7 @@ public class Main_Jumao : MonoBehaviour
                     continue;
                 }
                 poi = new Vector2(obj.obj.transform.position.x, obj.obj.transform.position.y);
-                GameObject mguo = obj.obj;
-                Destroy(mguo);
+                Destroy(obj.obj);
                 // RemoveAt shifts later entries, which is fine only because the loop breaks right
                 // after.
                 baimaoList.RemoveAt(i);
@@ -499,8 +483,7 @@ public class Main_Jumao : MonoBehaviour
                     continue;
                 }
                 poi = new Vector2(obj.obj.transform.position.x, obj.obj.transform.position.y);
-                GameObject mguo = obj.obj;
-                Destroy(mguo);
+                Destroy(obj.obj);
                 heimaoList.RemoveAt(i);
                 heimao.y -= 1;
                 mZhi.mao -= 1;
@@ -550,8 +533,7 @@ public class Main_Jumao : MonoBehaviour
                     continue;
                 }
                 poi = new Vector2(obj.obj.transform.position.x, obj.obj.transform.position.y);
-                GameObject mguo = obj.obj;
-                Destroy(mguo);
+                Destroy(obj.obj);
                 lanmaoList.RemoveAt(i);
                 lanmao.y -= 1;
                 mZhi.mao -= 1;

@@ -120,9 +120,9 @@ public class MaoMove : MonoBehaviour {
 		}
 
 		Vector3 curPosi = this.transform.position - terget;
-		// Like ItemMove, uses the summed x and y offsets, so points with offsets that cancel out
+		// Uses the summed x and y offsets, so points with offsets that cancel out
 		// also count as arrived.
-		float cur = (float)(curPosi.x + curPosi.y);
+		float cur = curPosi.x + curPosi.y;
 		if (Mathf.Abs(cur) <= 0.03 && standKey == false) {
 			standKey = true;
 			changeRunState (0);

@@ -243,8 +243,7 @@ public class SoundManager : MonoBehaviour
         {
             if (m_Instance == null)
             {
-                GameObject game = GameObject.Find("bg_map").gameObject;
-               m_Instance = game.AddComponent<SoundManager>();
+                m_Instance = GameObject.Find("bg_map").gameObject.AddComponent<SoundManager>();
             }
             return m_Instance;
         }

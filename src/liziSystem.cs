@@ -236,7 +236,7 @@ public class liziSystem : MonoBehaviour
                 }
                 else
                 {
-                    Vector3 tiaoshunum = (Vector3)collision.gameObject.GetComponent<Rigidbody2D>().velocity;
+                    Vector3 tiaoshunum = collision.gameObject.GetComponent<Rigidbody2D>().velocity;
                     // Of two same-tier balls, the one with the larger x+y velocity sum is
                     // destroyed, so only the other one runs the merge and one new ball is made;
                     // with equal sums both go on to merge.

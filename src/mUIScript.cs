@@ -228,7 +228,7 @@ public class mUIScript : MonoBehaviour
     {
         SoundManager.Instance.m_ASBGM.volume=even;
         SoundManager.Instance.m_ASEffect.volume = even;
-        GMObj.GetComponent<GameMain>().saveData();
+        GMObj.saveData();
     }
     /// <summary>
     /// Sends the four cat buttons and chuzheng to their open targets and disables the jumao button

@@ -295,8 +295,7 @@ public class shooterSystem : MonoBehaviour
 
         Vector3 cha = ms - cuPos;
 
-        float switchs;
-        switchs = Mathf.Atan2(ms.x - cuPos.x, ms.y - cuPos.y);
+        float switchs = Mathf.Atan2(ms.x - cuPos.x, ms.y - cuPos.y);
 
         // Rebuilding from the angle gives a unit direction, so shot force is 100 whatever the aim
         // marker's distance.
@@ -332,8 +331,6 @@ public class shooterSystem : MonoBehaviour
     //返回是否能发射
     public bool isFashe()
     {
-        bool funregurn = false;
-
         // Shooting is locked in the last 2 seconds of the current clock and the clock icon
         // appears.
         if (Time.time - startTime >= gameTime + (chaoshi ? 0 : jiazaishijian) - 2.0f)
@@ -364,7 +361,7 @@ public class shooterSystem : MonoBehaviour
             return true;
         }
         sysnDanyao();
-        return funregurn;
+        return false;
 
     }
     public float huifuNum = 0.015f;
@@ -383,7 +380,6 @@ public class shooterSystem : MonoBehaviour
         GameObject shuliang = GameObject.Find("jiesuanshuliang").gameObject;
         GameObject.Find("jiesuan").GetComponent<Animator>().enabled = true;
         GameObject.Find("jiesuan").GetComponent<Animator>().Play("Normal");//设置动画状态为开始
-        int jsbaifenbi = 0;
         if (gameType == 2)
         {
             // Endurance mode scales the multiplier by ten before the result.

@@ -23,27 +23,23 @@ public class uiMove : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        Vector3 startPoint=transform.position;
         // speedUp is in units per second. At 100, a button at (240, 220) takes about 3.3 seconds
         // to return to the origin.
         transform.localPosition = Vector3.MoveTowards(transform.localPosition, terget, Time.deltaTime * speedUp);
-        float height=0;
-        height = this.gameObject.transform.localPosition.x;
+        float height = this.gameObject.transform.localPosition.x;
         // Objects with x below 0.002, which includes every negative x, fade by y instead. So
         // lanmao at (-240, 220) uses 220.
         if (this.gameObject.transform.localPosition.x<0.002f)
         { 
             height = this.gameObject.transform.localPosition.y;
         }
-        Color col=new Color();
-         col = this.gameObject.GetComponent<Image>().color;
+        Color col = this.gameObject.GetComponent<Image>().color;
         
         // Alpha is |height| / 240: 240 gives 1, 120 gives 0.5 and 0 is transparent. chuzheng at y
         // 250 comes out just above 1.
         col.a = Mathf.Abs(height) * 0.0041667f;
          this.gameObject.GetComponent<Image>().color =col;
-        Color col1 = new Color();
-        col1 = this.gameObject.transform.Find("Text").GetComponent<Text>().color;
+        Color col1 = this.gameObject.transform.Find("Text").GetComponent<Text>().color;
         col1.a = col.a;
         this.gameObject.transform.Find("Text").GetComponent<Text>().color = col1;
     }

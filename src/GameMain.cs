@@ -159,10 +159,10 @@ public class GameMain : MonoBehaviour
 		// Whole days since 0001-01-01 in local time; this count goes up by one at each local
 		// midnight.
 		TimeSpan span = nowTime - new DateTime ();
-		double ddd = span.TotalDays;
+		double days = span.TotalDays;
 		//猫出征计算
-		if ((int)ddd - gameTime > 0) {
-			gameTime = (int)ddd;
+		if ((int)days - gameTime > 0) {
+			gameTime = (int)days;
 			curCZsize = 0;
 			saveData ();
 		}
@@ -212,30 +212,30 @@ public class GameMain : MonoBehaviour
 				// MaoXinXi is a struct, so the changed copy has to be written back into the list
 				// or the isExe change is lost.
 				list [i] = mao;
-				double dx = 0;
+				double overTime = 0;
 				// Time.time is measured from the start of this run, so after a restart a loaded
 				// overTime is read against the new run's clock.
 				if (type == 1) {
 					// Trip lengths in seconds: type 1 is 8, 2 is 13, 3 is 25, 4 is 40, 5 is 60.
 					// For example, a type 3 trip started at Time.time 100 ends after 125.
-					dx = Time.time + CZXinXi.youshang;
+					overTime = Time.time + CZXinXi.youshang;
 				}
 				if (type == 2) {
-					dx = Time.time + CZXinXi.youxia;
+					overTime = Time.time + CZXinXi.youxia;
 				}
 				if (type == 3) {
-					dx = Time.time + CZXinXi.zuoxia;
+					overTime = Time.time + CZXinXi.zuoxia;
 				}
 				if (type == 4) {
-					dx = Time.time + CZXinXi.you;
+					overTime = Time.time + CZXinXi.you;
 				}
 				if (type == 5) {
-					dx = Time.time + CZXinXi.zuo;
+					overTime = Time.time + CZXinXi.zuo;
 				}
 
 				CZMaoXinXi czmaoXinxi = new CZMaoXinXi ();
 				czmaoXinxi.dian = type;
-				czmaoXinxi.overTime = dx;
+				czmaoXinxi.overTime = overTime;
 				czmaoXinxi.type = type;
 				chuzhengdemao.Add (czmaoXinxi);
 			
@@ -285,18 +285,18 @@ public class GameMain : MonoBehaviour
 	/// particular entry. It then drops entry index from chuzhengdemao. If no cat in the list has
 	/// isExe set, the entry stays and is checked again.
 	/// </summary>
-	public void jiancemao (ArrayList lise, int index)
+	public void jiancemao (ArrayList list, int index)
 	{
-		for (int i = 0; i < lise.Count; i++) {
-			Main_Jumao.MaoXinXi mao = (Main_Jumao.MaoXinXi)lise [i];
+		for (int i = 0; i < list.Count; i++) {
+			Main_Jumao.MaoXinXi mao = (Main_Jumao.MaoXinXi)list [i];
 			if (mao.isExe) {
 				mao.isExe = false;
 				mao.style = 0;
-				// Random.Range with int bounds leaves out the upper bound, so xx is 0 or 1 here.
-				int xx = UnityEngine.Random.Range (0, awardPoi.Length);
-				mao.obj.GetComponent<MaoMove> ().setTerget (new Vector3 (awardPoi [xx].x, awardPoi [xx].y));
+				// Random.Range with int bounds leaves out the upper bound, so awardIndex is 0 or 1 here.
+				int awardIndex = UnityEngine.Random.Range (0, awardPoi.Length);
+				mao.obj.GetComponent<MaoMove> ().setTerget (new Vector3 (awardPoi [awardIndex].x, awardPoi [awardIndex].y));
 				mao.obj.GetComponent<MaoAward> ().setAwardState (true, true);
-				lise [i] = mao;
+				list [i] = mao;
 				chuzhengdemao.RemoveAt (index);
 				break;
 			}
@@ -416,7 +416,7 @@ public class GameMain : MonoBehaviour
 		jsonConfig.writeCZMaoXinxi ();
 	}
 
-	public void loadDada ()
+	public void loadData ()
 	{
 		jsonConfig.loadMaoXinxi ();
 		jsonConfig.loadCZMaoXinxi ();

@@ -239,20 +239,20 @@ public class Main_Jumao : MonoBehaviour
     /// </summary>
     public int getJumaoNum()
     {
-        int Jaumao = 0;
+        int size = 0;
         if ( growUp > 400)
         {
-            Jaumao = 400;
+            size = 400;
         }
         else
         {
-            Jaumao = growUp;
+            size = growUp;
         }
-        if (Jaumao == 0)
+        if (size == 0)
         {
-            Jaumao = 1;
+            size = 1;
         }
-        var obj = GMmanager.jsonConfig.jumao[Jaumao.ToString()];
+        var obj = GMmanager.jsonConfig.jumao[size.ToString()];
         return (int)obj["jumao"];
     }
     
@@ -286,22 +286,22 @@ public class Main_Jumao : MonoBehaviour
     /// </summary>
     public void Big()
     {
-        int obj = getJumaoNum();
-        if(obj >= mZhi.ziyuan)
+        int cost = getJumaoNum();
+        if(cost >= mZhi.ziyuan)
         {
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
-        var obj1 = GMmanager.getCurLevel();
+        var level = GMmanager.getCurLevel();
        
-        if (obj1.x == maxLevel)
+        if (level.x == maxLevel)
         {
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
         // The level-up banner is shown when the next growth point reaches the level threshold in
         // z, before growUp is actually incremented below.
-        if (obj1.z == growUp + 1)
+        if (level.z == growUp + 1)
         {
             if(GMmanager.getCurLevel().x == maxLevel)
             {
@@ -317,7 +317,7 @@ public class Main_Jumao : MonoBehaviour
             GameObject.Find("Canvas").transform.Find("LEVEL+1").GetComponent<Animator>().Play("levelup", 0, 0f);
 
         }
-        gameObject.GetComponent<MaoMoudle>().reduceFood(obj);
+        gameObject.GetComponent<MaoMoudle>().reduceFood(cost);
         addGrowUpExp(1);
         GMmanager.saveData();
         SoundManager.Instance.PlayEffect(SoundName.chidongxi, 1);
@@ -598,23 +598,23 @@ public class Main_Jumao : MonoBehaviour
     //用来同步显示在购买界面上的猫猫和猫粮数
     public void syncStoreShow()
     {
-        GameObject mguo = GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("store").gameObject;
-        mguo.transform.Find("baimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getBaimaoNum().ToString();
-        mguo.transform.Find("heimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHeimaoNum().ToString();
-        mguo.transform.Find("lanmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getLanmaoNum().ToString();
-        mguo.transform.Find("hongmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHongmaoNum().ToString();
+        GameObject store = GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("store").gameObject;
+        store.transform.Find("baimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getBaimaoNum().ToString();
+        store.transform.Find("heimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHeimaoNum().ToString();
+        store.transform.Find("lanmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getLanmaoNum().ToString();
+        store.transform.Find("hongmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHongmaoNum().ToString();
         if (GMmanager.getCurLevel().x >= 40)
         {
-            mguo.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().text = "你已经很胖了, 不能再吃了";
-            mguo.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().fontSize = 36;
+            store.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().text = "你已经很胖了, 不能再吃了";
+            store.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().fontSize = 36;
         }
         else
         {
-            mguo.transform.Find("jumaoshiyong").transform.Find("Text").gameObject.GetComponent<Text>().text = getJumaoNum().ToString();
+            store.transform.Find("jumaoshiyong").transform.Find("Text").gameObject.GetComponent<Text>().text = getJumaoNum().ToString();
         }
       
 
-        mguo.transform.Find("chuzheng").transform.Find("Text").gameObject.GetComponent<Text>().text = (GMmanager.dayCZSize - GMmanager.curCZsize).ToString();
+        store.transform.Find("chuzheng").transform.Find("Text").gameObject.GetComponent<Text>().text = (GMmanager.dayCZSize - GMmanager.curCZsize).ToString();
     }
     #region
     public void initAddmao(int mao,int style)
@@ -750,36 +750,36 @@ public class Main_Jumao : MonoBehaviour
     /// </summary>
     public void initLayout()
     {
-        int ass = 0;
+        int index = 0;
         for (int i = 0; i < baimaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)baimaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < heimaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)heimaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < lanmaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)lanmaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < hongmaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)hongmaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < huangmaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)huangmaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
     }
     public float layoutTime = 2.0f;
@@ -832,7 +832,7 @@ public class Main_Jumao : MonoBehaviour
 
         GMmanager.initMain();
         GMmanager.jsonConfig.initJson();
-        GMmanager.loadDada();
+        GMmanager.loadData();
         maxLevel = GMmanager.jsonConfig.jumao.Count;
         // Loop index is the 1-based type code expected by initNewBaimao.
         for (int i = 1; i <= 5; i++)

@@ -96,7 +96,7 @@ public class MaoMove : MonoBehaviour {
 		}
 	}
 
-	public void checkPrder(){
+	public void checkOrder(){
 		if (jumao.GetComponent<Main_Jumao> ().diPoi < this.transform.position.y + 0.5f) {
 			// Draws behind the big cat when within 0.5 of its diPoi line, in front otherwise.
 			this.gameObject.GetComponent<SpriteRenderer> ().sortingOrder = jumao.GetComponent<SpriteRenderer> ().sortingOrder - 1;
@@ -137,8 +137,8 @@ public class MaoMove : MonoBehaviour {
 		// Spawns one trail effect every lizitime seconds while moving.
 		if (isYidong && Time.time - lizistart > lizitime) {
 			lizistart = Time.time;
-			GameObject a = GameObject.Instantiate (xiaoguo);
-			a.transform.position = new Vector3 (this.transform.position.x,this.transform.position.y);
+			GameObject trail = GameObject.Instantiate (xiaoguo);
+			trail.transform.position = new Vector3 (this.transform.position.x,this.transform.position.y);
 		}
 
 

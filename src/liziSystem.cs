@@ -73,16 +73,16 @@ public class liziSystem : MonoBehaviour
         juli = 0.06f;
         jiaodu = 0;
 
-        float xiangliang;
+        float degree;
 
         //求角度-----
-        float sx, sy, chengshang;
+        float sx, sy, radian;
         sx = gameObject.GetComponent<Rigidbody2D>().velocity.x;
         sy = gameObject.GetComponent<Rigidbody2D>().velocity.y;
         // Atan2 takes (x, y) here, so the angle is measured from the +y axis clockwise; the
         // rotation below negates it to line the trail up with the velocity.
-        chengshang = Mathf.Atan2(sx, sy);
-        xiangliang = chengshang * 180 / 3.1415927f;
+        radian = Mathf.Atan2(sx, sy);
+        degree = radian * 180 / 3.1415927f;
         //--------
 
         tempZt = Instantiate(liziObj[0], gameObject.transform.localPosition, Quaternion.identity);
@@ -130,7 +130,7 @@ public class liziSystem : MonoBehaviour
             tempTk.GetComponent<SpriteRenderer>().sortingOrder = -2;
         }
 
-        tempZt.transform.Rotate(new Vector3(0, 0, xiangliang * -1));
+        tempZt.transform.Rotate(new Vector3(0, 0, degree * -1));
        
     }
     /// <summary>
@@ -236,11 +236,11 @@ public class liziSystem : MonoBehaviour
                 }
                 else
                 {
-                    Vector3 tiaoshunum = collision.gameObject.GetComponent<Rigidbody2D>().velocity;
+                    Vector3 otherVelocity = collision.gameObject.GetComponent<Rigidbody2D>().velocity;
                     // Of two same-tier balls, the one with the larger x+y velocity sum is
                     // destroyed, so only the other one runs the merge and one new ball is made;
                     // with equal sums both go on to merge.
-                    if (tiaoshunum.x + tiaoshunum.y > gameObject.GetComponent<Rigidbody2D>().velocity.x + gameObject.GetComponent<Rigidbody2D>().velocity.y)
+                    if (otherVelocity.x + otherVelocity.y > gameObject.GetComponent<Rigidbody2D>().velocity.x + gameObject.GetComponent<Rigidbody2D>().velocity.y)
                     {
                         Destroy(gameObject);
                     }

@@ -40,13 +40,13 @@ public class mUIScript : MonoBehaviour
     {
         if (isopen==1&&isRun)
         {
-            Vector3 pi = _openPoi.localPosition;
+            Vector3 pos = _openPoi.localPosition;
           
             // At the default fixed step of 0.02 the factor is about 0.6, so each step keeps 60% of
             // the gap (1000 off becomes 600). Lerp clamps t, so at t of 1 or more Content stays
             // where it is.
-            pi.y = Mathf.Lerp(target.x, _openPoi.localPosition.y, 30.01f * Time.deltaTime);
-            _openPoi.localPosition = pi;
+            pos.y = Mathf.Lerp(target.x, _openPoi.localPosition.y, 30.01f * Time.deltaTime);
+            _openPoi.localPosition = pos;
             // Opening stops within 0.1 and keeps isopen at 1, so the next toggle closes the panel.
             if (Mathf.Abs(_openPoi.localPosition.y- target.x) < 0.1f)
             {
@@ -55,9 +55,9 @@ public class mUIScript : MonoBehaviour
         }
         if (isopen == 2 && isRun)
         {
-            Vector3 pi = _openPoi.localPosition;
-            pi.y = Mathf.Lerp(target.y,_openPoi.localPosition.y ,30.01f * Time.deltaTime);
-            _openPoi.localPosition = pi;
+            Vector3 pos = _openPoi.localPosition;
+            pos.y = Mathf.Lerp(target.y,_openPoi.localPosition.y ,30.01f * Time.deltaTime);
+            _openPoi.localPosition = pos;
             // Closing uses a tighter 0.01 and only then returns isopen to 0.
             if (Mathf.Abs(_openPoi.localPosition.y-target.y)<0.01f)
             {
@@ -189,13 +189,13 @@ public class mUIScript : MonoBehaviour
     {
         // Read here as x = level, y = experience at the level's start, z = experience for the next
         // level.
-        Vector3 pi=GMObj.getCurLevel();
+        Vector3 level=GMObj.getCurLevel();
        
 
-        this.gameObject.transform.Find("Content").transform.Find("level").gameObject.GetComponent<Text>().text = pi.x.ToString() + "级";
+        this.gameObject.transform.Find("Content").transform.Find("level").gameObject.GetComponent<Text>().text = level.x.ToString() + "级";
         // When z - y truncates to 0 the bar is shown full instead of dividing. Otherwise y 10, z
         // 30 and growUp 20 give 0.5.
-        if ((int)(pi.z-pi.y)==0)
+        if ((int)(level.z-level.y)==0)
         {
             this.gameObject.transform.Find("Content").transform.Find("level").transform.Find("exp").GetComponent<Slider>().value
               = 1;
@@ -203,7 +203,7 @@ public class mUIScript : MonoBehaviour
         else
         {
             this.gameObject.transform.Find("Content").transform.Find("level").transform.Find("exp").GetComponent<Slider>().value
-             = (jumaoObj.GetComponent<Main_Jumao>().growUp - pi.y) / (pi.z - pi.y);
+             = (jumaoObj.GetComponent<Main_Jumao>().growUp - level.y) / (level.z - level.y);
         }
         
 
@@ -216,18 +216,18 @@ public class mUIScript : MonoBehaviour
     public void gengxinTizhong()
     {
         float shengjizhi = GameObject.Find("jumao").GetComponent<Main_Jumao>().growUp;
-        float maojiao = GameObject.Find("jumao").GetComponent<Main_Jumao>().BigNum;
+        float bigNum = GameObject.Find("jumao").GetComponent<Main_Jumao>().BigNum;
         this.gameObject.transform.Find("Content").transform.Find("tizhong").gameObject.GetComponent<Text>().text =
-            (2+shengjizhi/(maojiao-100)).ToString();
+            (2+shengjizhi/(bigNum-100)).ToString();
 
     }
     /// <summary>
     /// One value sets both music and effect volume, then saves.
     /// </summary>
-    public void musicValue(float even)
+    public void musicValue(float value)
     {
-        SoundManager.Instance.m_ASBGM.volume=even;
-        SoundManager.Instance.m_ASEffect.volume = even;
+        SoundManager.Instance.m_ASBGM.volume=value;
+        SoundManager.Instance.m_ASEffect.volume = value;
         GMObj.saveData();
     }
     /// <summary>

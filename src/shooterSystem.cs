@@ -295,12 +295,12 @@ public class shooterSystem : MonoBehaviour
 
         Vector3 cha = ms - cuPos;
 
-        float switchs = Mathf.Atan2(ms.x - cuPos.x, ms.y - cuPos.y);
+        float angle = Mathf.Atan2(ms.x - cuPos.x, ms.y - cuPos.y);
 
         // Rebuilding from the angle gives a unit direction, so shot force is 100 whatever the aim
         // marker's distance.
-        cha.y = Mathf.Cos(switchs);
-        cha.x = Mathf.Sin(switchs);
+        cha.y = Mathf.Cos(angle);
+        cha.x = Mathf.Sin(angle);
 
         fenshu -= 5;
         temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(cha.x * 100, cha.y * 100), ForceMode2D.Force);

@@ -52,13 +52,13 @@ public class zhizhen : MonoBehaviour
         float cz = Mathf.Abs(slider.value - oldValue);
         if (slider.value-oldValue<0)
         {
-            float gg =cz / 0.5f * 90f;
-            maoObj.transform.Find("xian").gameObject.transform.Rotate(new Vector3(0, 0, gg));
+            float angle =cz / 0.5f * 90f;
+            maoObj.transform.Find("xian").gameObject.transform.Rotate(new Vector3(0, 0, angle));
         }
         else
         {
-            float gg = cz / 0.5f * 90f;
-            maoObj.transform.Find("xian").gameObject.transform.Rotate(new Vector3(0, 0, gg*-1));
+            float angle = cz / 0.5f * 90f;
+            maoObj.transform.Find("xian").gameObject.transform.Rotate(new Vector3(0, 0, angle*-1));
 
         }
         oldValue = slider.value;

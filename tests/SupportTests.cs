@@ -240,9 +240,9 @@ public class SupportTests
         Assert.Same(first, ClipSound.SoundManager.Instance);
         Assert.False(second);
         game.Printed();
-        first.PlaybBGM(1);
+        first.PlayBGM(1);
         game.Do("wait 1");
-        first.PlaybBGM(1);
+        first.PlayBGM(1);
         first.PlayEffect(SoundName.click, 1);
         first.PlayEffect(SoundName.cirmusic, 1);
         first.PlayEffect(SoundName.sound0, 1);

@@ -78,8 +78,8 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// 播放背景音乐
     /// </summary>
-    /// <param name="even"></param>
-    public void PlaybBGM( float even)
+    /// <param name="volume"></param>
+    public void PlayBGM( float volume)
     {
         // Does nothing while the music channel is playing, so repeated calls do not stack tracks.
         if (Instance.m_ASBGM.isPlaying)
@@ -89,7 +89,7 @@ public class SoundManager : MonoBehaviour
         else
         {
             Instance.m_ASBGM.clip = Instance.bgm;
-            Instance.m_ASBGM.volume = even;
+            Instance.m_ASBGM.volume = volume;
             Instance.m_ASBGM.loop = true;
             Instance.m_ASBGM.Play();
         }
@@ -99,108 +99,108 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// 可以播放多个音频
     /// </summary>
-    /// <param name="even"></param>
-    public void PlayEffect(SoundName enu, float even)
+    /// <param name="volumeScale"></param>
+    public void PlayEffect(SoundName soundName, float volumeScale)
     {
         // Each SoundName plays the clip field of the same name, except cirmusic, which plays
-        // CirBGM. bgm has no SoundName and plays only through PlaybBGM. A new SoundName with no
+        // CirBGM. bgm has no SoundName and plays only through PlayBGM. A new SoundName with no
         // case here plays nothing and reports nothing.
-        switch (enu)
+        switch (soundName)
         {
             case SoundName.cirmusic:
-                // even scales this shot relative to m_ASEffect.volume. PlayOneShot lets shots
+                // volumeScale scales this shot relative to m_ASEffect.volume. PlayOneShot lets shots
                 // overlap on the one source.
-                Instance.m_ASEffect.PlayOneShot(Instance.CirBGM,even);
+                Instance.m_ASEffect.PlayOneShot(Instance.CirBGM,volumeScale);
                 break;
             case SoundName.jiesuan:
-                Instance.m_ASEffect.PlayOneShot(Instance.jiesuan, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.jiesuan, volumeScale);
                 break;
             case SoundName.tanqiubeijing:
-                Instance.m_ASEffect.PlayOneShot(Instance.tanqiubeijing, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.tanqiubeijing, volumeScale);
                 break;
             case SoundName.tanqiubeijing2:
-                Instance.m_ASEffect.PlayOneShot(Instance.tanqiubeijing2, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.tanqiubeijing2, volumeScale);
                 break;
             case SoundName.click1:
-                Instance.m_ASEffect.PlayOneShot(Instance.click1, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.click1, volumeScale);
                 break;
             case SoundName.dahebing:
-                Instance.m_ASEffect.PlayOneShot(Instance.dahebing, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.dahebing, volumeScale);
                 break;
             case SoundName.daojishi:
-                Instance.m_ASEffect.PlayOneShot(Instance.daojishi, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.daojishi, volumeScale);
                 break;
             case SoundName.fashe:
-                Instance.m_ASEffect.PlayOneShot(Instance.fashe, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.fashe, volumeScale);
                 break;
             case SoundName.feifacaozuo:
-                Instance.m_ASEffect.PlayOneShot(Instance.feifacaozuo, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.feifacaozuo, volumeScale);
                 break;
             case SoundName.goumai:
-                Instance.m_ASEffect.PlayOneShot(Instance.goumai, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.goumai, volumeScale);
                 break;
             case SoundName.hebing:
-                Instance.m_ASEffect.PlayOneShot(Instance.hebing, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.hebing, volumeScale);
                 break;
             case SoundName.hebing2:
-                Instance.m_ASEffect.PlayOneShot(Instance.hebing2, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.hebing2, volumeScale);
                 break;
             case SoundName.huode:
-                Instance.m_ASEffect.PlayOneShot(Instance.huode, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.huode, volumeScale);
                 break;
             case SoundName.jiazai:
-                Instance.m_ASEffect.PlayOneShot(Instance.jiazai, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.jiazai, volumeScale);
                 break;
             case SoundName.jiazaijinru:
-                Instance.m_ASEffect.PlayOneShot(Instance.jiazaijinru, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.jiazaijinru, volumeScale);
                 break;
             case SoundName.jiazaiwancheng:
-                Instance.m_ASEffect.PlayOneShot(Instance.jiazaiwancheng, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.jiazaiwancheng, volumeScale);
                 break;
             case SoundName.jumaoclick:
-                Instance.m_ASEffect.PlayOneShot(Instance.jumaoclick, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.jumaoclick, volumeScale);
                 break;
             case SoundName.maojiao0:
-                Instance.m_ASEffect.PlayOneShot(Instance.maojiao0, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.maojiao0, volumeScale);
                 break;
             case SoundName.maojiao1:
-                Instance.m_ASEffect.PlayOneShot(Instance.maojiao1, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.maojiao1, volumeScale);
                 break;
             case SoundName.maojiao2:
-                Instance.m_ASEffect.PlayOneShot(Instance.maojiao2, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.maojiao2, volumeScale);
                 break;
             case SoundName.maojiao3:
-                Instance.m_ASEffect.PlayOneShot(Instance.maojiao3, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.maojiao3, volumeScale);
                 break;
             case SoundName.maojiao4:
-                Instance.m_ASEffect.PlayOneShot(Instance.maojiao4, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.maojiao4, volumeScale);
                 break;
             case SoundName.pengzhuang:
-                Instance.m_ASEffect.PlayOneShot(Instance.pengzhuang, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.pengzhuang, volumeScale);
                 break;
             case SoundName.shengli:
-                Instance.m_ASEffect.PlayOneShot(Instance.shengli, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.shengli, volumeScale);
                 break;
             case SoundName.zhanting:
-                Instance.m_ASEffect.PlayOneShot(Instance.zhanting, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.zhanting, volumeScale);
                 break;
             case SoundName.chidongxi:
-                Instance.m_ASEffect.PlayOneShot(Instance.chidongxi, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.chidongxi, volumeScale);
                 break;
             case SoundName.shengjile:
-                Instance.m_ASEffect.PlayOneShot(Instance.shengjile, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.shengjile, volumeScale);
                 break;
             case SoundName.tisheng:
-                Instance.m_ASEffect.PlayOneShot(Instance.tisheng, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.tisheng, volumeScale);
                 break;
             case SoundName.wanchengmubiao:
-                Instance.m_ASEffect.PlayOneShot(Instance.wanchengmubiao, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.wanchengmubiao, volumeScale);
                 break;
             case SoundName.chuzheng:
-                Instance.m_ASEffect.PlayOneShot(Instance.chuzheng, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.chuzheng, volumeScale);
                 break;
             case SoundName.click:
-                Instance.m_ASEffect.PlayOneShot(Instance.click, even);
+                Instance.m_ASEffect.PlayOneShot(Instance.click, volumeScale);
                 break;
 
         }

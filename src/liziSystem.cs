@@ -82,7 +82,7 @@ public class liziSystem : MonoBehaviour
         // Atan2 takes (x, y) here, so the angle is measured from the +y axis clockwise; the
         // rotation below negates it to line the trail up with the velocity.
         radian = Mathf.Atan2(sx, sy);
-        degree = radian * 180 / 3.1415927f;
+        degree = radian * 180 / Mathf.PI;
         //--------
 
         tempZt = Instantiate(liziObj[0], gameObject.transform.localPosition, Quaternion.identity);

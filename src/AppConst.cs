@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds only static values; the MonoBehaviour base is not used by anything shown here.
+/// Holds only static values; the MonoBehaviour base is not used.
 /// </summary>
 public class AppConst : MonoBehaviour
 {

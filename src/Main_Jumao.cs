@@ -124,7 +124,6 @@ public class Main_Jumao : MonoBehaviour
     //经验判定 修改体型
     public void detectionExpAlter()
     {
-        Vector3 oldScle = gameObject.transform.localScale;
         // growUp and BigNum are both int and float here, so growUp / BigNum is float division;
         // with BigNum set to 220 in Start, growUp 220 doubles the starting scale (OldScale.x * 2).
         gameObject.transform.localScale = new Vector3(OldScale.x + OldScale.x * (growUp / BigNum), OldScale.y + OldScale.y * (growUp / BigNum));
@@ -160,10 +159,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["baimao"];
-        return num;
+        return (int)obj["baimao"];
     }
     public int getHeimaoNum()
     {
@@ -176,14 +173,12 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 100;
         }
-        int num = 0;
         if (size == 0)
         {
             size = 1;
         }
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["heimao"];
-        return num;
+        return (int)obj["heimao"];
     }
     public int getLanmaoNum()
     {
@@ -200,10 +195,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["lanmao"];
-        return num;
+        return (int)obj["lanmao"];
     }
     public int getHongmaoNum()
     {
@@ -220,10 +213,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["hongmao"];
-        return num;
+        return (int)obj["hongmao"];
     }
     /// <summary>
     /// Here size is the owned count of the tier being merged into; the returned value is used by
@@ -239,10 +230,8 @@ public class Main_Jumao : MonoBehaviour
         {
             size = 1;
         }
-        int num = 0;
         var obj = GMmanager.jsonConfig.consume[size.ToString()];
-        num = (int)obj["huangmao"];
-        return num;
+        return (int)obj["huangmao"];
     }
     /// <summary>
     /// The jumao table is keyed by growUp clamped to 1..400, so feeding cost stops changing after
@@ -250,23 +239,21 @@ public class Main_Jumao : MonoBehaviour
     /// </summary>
     public int getJumaoNum()
     {
-        int Jaumao = 0;
+        int size = 0;
         if ( growUp > 400)
         {
-            Jaumao = 400;
+            size = 400;
         }
         else
         {
-            Jaumao = (int)growUp;
+            size = growUp;
         }
-        if (Jaumao == 0)
+        if (size == 0)
         {
-            Jaumao = 1;
+            size = 1;
         }
-        int num = 0;
-        var obj = GMmanager.jsonConfig.jumao[Jaumao.ToString()];
-        num = (int)obj["jumao"];
-        return num;
+        var obj = GMmanager.jsonConfig.jumao[size.ToString()];
+        return (int)obj["jumao"];
     }
     
     public void addMao(int value)
@@ -299,23 +286,22 @@ public class Main_Jumao : MonoBehaviour
     /// </summary>
     public void Big()
     {
-        int obj = getJumaoNum();
-        if(obj >= mZhi.ziyuan)
+        int cost = getJumaoNum();
+        if(cost >= mZhi.ziyuan)
         {
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
-        var obj1 = GMmanager.getCurLevel();
+        var level = GMmanager.getCurLevel();
        
-        if (obj1.x == maxLevel)
+        if (level.x == maxLevel)
         {
             SoundManager.Instance.PlayEffect(SoundName.feifacaozuo, 1);
             return;
         }
-        var obj2 = GMmanager.getCurLevel();
         // The level-up banner is shown when the next growth point reaches the level threshold in
         // z, before growUp is actually incremented below.
-        if (obj2.z == growUp + 1)
+        if (level.z == growUp + 1)
         {
             if(GMmanager.getCurLevel().x == maxLevel)
             {
@@ -331,7 +317,7 @@ public class Main_Jumao : MonoBehaviour
             GameObject.Find("Canvas").transform.Find("LEVEL+1").GetComponent<Animator>().Play("levelup", 0, 0f);
 
         }
-        gameObject.GetComponent<MaoMoudle>().reduceFood(obj);
+        gameObject.GetComponent<MaoMoudle>().reduceFood(cost);
         addGrowUpExp(1);
         GMmanager.saveData();
         SoundManager.Instance.PlayEffect(SoundName.chidongxi, 1);
@@ -372,7 +358,6 @@ public class Main_Jumao : MonoBehaviour
     {
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.SetActive(true);
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jangliguangbi").gameObject.SetActive(false);
-        bool enable = GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.GetComponent<Animator>().enabled;
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.GetComponent<Animator>().enabled = true;
         GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("jiangli").gameObject.GetComponent<Animator>().Play("guanyuwomen1");
 
@@ -441,8 +426,7 @@ public class Main_Jumao : MonoBehaviour
                     continue;
                 }
                 poi = new Vector2(obj.obj.transform.position.x, obj.obj.transform.position.y);
-                GameObject mguo = obj.obj;
-                Destroy(mguo);
+                Destroy(obj.obj);
                 // RemoveAt shifts later entries, which is fine only because the loop breaks right
                 // after.
                 baimaoList.RemoveAt(i);
@@ -499,8 +483,7 @@ public class Main_Jumao : MonoBehaviour
                     continue;
                 }
                 poi = new Vector2(obj.obj.transform.position.x, obj.obj.transform.position.y);
-                GameObject mguo = obj.obj;
-                Destroy(mguo);
+                Destroy(obj.obj);
                 heimaoList.RemoveAt(i);
                 heimao.y -= 1;
                 mZhi.mao -= 1;
@@ -550,8 +533,7 @@ public class Main_Jumao : MonoBehaviour
                     continue;
                 }
                 poi = new Vector2(obj.obj.transform.position.x, obj.obj.transform.position.y);
-                GameObject mguo = obj.obj;
-                Destroy(mguo);
+                Destroy(obj.obj);
                 lanmaoList.RemoveAt(i);
                 lanmao.y -= 1;
                 mZhi.mao -= 1;
@@ -616,23 +598,23 @@ public class Main_Jumao : MonoBehaviour
     //用来同步显示在购买界面上的猫猫和猫粮数
     public void syncStoreShow()
     {
-        GameObject mguo = GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("store").gameObject;
-        mguo.transform.Find("baimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getBaimaoNum().ToString();
-        mguo.transform.Find("heimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHeimaoNum().ToString();
-        mguo.transform.Find("lanmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getLanmaoNum().ToString();
-        mguo.transform.Find("hongmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHongmaoNum().ToString();
+        GameObject store = GameObject.Find("Main_t").transform.Find("Main").transform.Find("Canvas").transform.Find("store").gameObject;
+        store.transform.Find("baimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getBaimaoNum().ToString();
+        store.transform.Find("heimao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHeimaoNum().ToString();
+        store.transform.Find("lanmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getLanmaoNum().ToString();
+        store.transform.Find("hongmao").transform.Find("Text").gameObject.GetComponent<Text>().text = getHongmaoNum().ToString();
         if (GMmanager.getCurLevel().x >= 40)
         {
-            mguo.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().text = "你已经很胖了, 不能再吃了";
-            mguo.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().fontSize = 36;
+            store.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().text = "你已经很胖了, 不能再吃了";
+            store.transform.Find("jumaoshiyong").transform.Find("Text").GetComponent<Text>().fontSize = 36;
         }
         else
         {
-            mguo.transform.Find("jumaoshiyong").transform.Find("Text").gameObject.GetComponent<Text>().text = getJumaoNum().ToString();
+            store.transform.Find("jumaoshiyong").transform.Find("Text").gameObject.GetComponent<Text>().text = getJumaoNum().ToString();
         }
       
 
-        mguo.transform.Find("chuzheng").transform.Find("Text").gameObject.GetComponent<Text>().text = (GMmanager.dayCZSize - GMmanager.curCZsize).ToString();
+        store.transform.Find("chuzheng").transform.Find("Text").gameObject.GetComponent<Text>().text = (GMmanager.dayCZSize - GMmanager.curCZsize).ToString();
     }
     #region
     public void initAddmao(int mao,int style)
@@ -768,36 +750,36 @@ public class Main_Jumao : MonoBehaviour
     /// </summary>
     public void initLayout()
     {
-        int ass = 0;
+        int index = 0;
         for (int i = 0; i < baimaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)baimaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < heimaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)heimaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < lanmaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)lanmaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < hongmaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)hongmaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
         for (int i = 0; i < huangmaoList.Count; i++)
         {
             MaoXinXi obj = (MaoXinXi)huangmaoList[i];
-            gameObject.GetComponent<Layout>().maoObj[ass] = obj.obj;
-            ass++;
+            gameObject.GetComponent<Layout>().maoObj[index] = obj.obj;
+            index++;
         }
     }
     public float layoutTime = 2.0f;
@@ -850,7 +832,7 @@ public class Main_Jumao : MonoBehaviour
 
         GMmanager.initMain();
         GMmanager.jsonConfig.initJson();
-        GMmanager.loadDada();
+        GMmanager.loadData();
         maxLevel = GMmanager.jsonConfig.jumao.Count;
         // Loop index is the 1-based type code expected by initNewBaimao.
         for (int i = 1; i <= 5; i++)

@@ -303,7 +303,7 @@ public class Main_Jumao : MonoBehaviour
         // z, before growUp is actually incremented below.
         if (level.z == growUp + 1)
         {
-            if(GMmanager.getCurLevel().x == maxLevel)
+            if(level.x == maxLevel)
             {
                 GameObject.Find("Canvas").transform.Find("LEVEL+1").GetComponent<Text>().text = "满级！";
             }

@@ -136,17 +136,18 @@ public class shooterSystem : MonoBehaviour
       
         // Each beep fires once as the shown count reaches 2, 1 and 0; overTimePlay holds the step
         // and initGameStyle resets it to 3.
-        if ((int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime)) == 2 && overTimePlay == 3)
+        int shown = (int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime));
+        if (shown == 2 && overTimePlay == 3)
         {
             overTimePlay = 2;
             SoundManager.Instance.PlayEffect(SoundName.daojishi, 1.0f);
         }
-        if ((int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime)) == 1 && overTimePlay == 2)
+        if (shown == 1 && overTimePlay == 2)
         {
             overTimePlay = 1;
             SoundManager.Instance.PlayEffect(SoundName.daojishi, 1.0f);
         }
-        if ((int)((chaoshi ? 0 : jiazaishijian) + gameTime - (Time.time - startTime)) == 0 && overTimePlay == 1)
+        if (shown == 0 && overTimePlay == 1)
         {
             overTimePlay = 0;
             SoundManager.Instance.PlayEffect(SoundName.daojishi, 1.0f);
